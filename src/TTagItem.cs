@@ -316,7 +316,7 @@ namespace ID3TagEditLite
 					{
 						// Only the first OTHER or COVER_FRONT picture becomes the editable
 						// picture; any others are written back unchanged.
-						if (p.pictureType == TTagPictureType.OTHER || p.pictureType == TTagPictureType.COVER_FRONT)
+						if ((TTagPictureType)p.pictureType == TTagPictureType.OTHER || (TTagPictureType)p.pictureType == TTagPictureType.COVER_FRONT)
 						{
 							record.picture = p;
 							continue;

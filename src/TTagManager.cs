@@ -9,8 +9,6 @@ namespace ID3TagEditLite
 	public delegate void SaveEndHandler();
 	public delegate void RedrawHandler(List<TTagItem> tags);
 	public delegate List<TTagItem> GetSelectedTagItemsHandler();
-	public delegate string GetTagStringHandler();
-	public delegate void SetTagStringHandler(string s);
 	public delegate void SetUndoHandler(List<TTagItem> tags);
 
 	/// <summary>
