@@ -61,7 +61,7 @@ namespace ID3TagEditLite
 			// genre.info is looked up in the folder of the running executable, not the current
 			// directory. A missing file leaves genres empty.
 			string path = System.IO.Path.Combine(
-				System.IO.Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName),
+				System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location),
 				"genre.info");
 
 			LoadGenreDatFile(path);

@@ -33,7 +33,7 @@ namespace ID3TagEditLite
 
         public void Setup()
         {
-            string processPath = Process.GetCurrentProcess().MainModule.FileName;
+            string processPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
             string basePath = Path.GetDirectoryName(processPath);
             string infoFilePath = Path.Combine(basePath, "Plugin.info");
             this.LoadPluginInfoFile(infoFilePath);
