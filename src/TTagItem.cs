@@ -262,9 +262,8 @@ namespace ID3TagEditLite
 		/// </summary>
 		private bool LoadV2TagSub(BinaryReader br, int tagSize)
 		{
-			// Counts from 10 because tagSize is compared against bytes read from the file start,
-			// including the header.
-			int readSize = 10;
+			// tagSize excludes the 10-byte header, so only the frame bytes are counted.
+			int readSize = 0;
 
 			while (readSize < tagSize)
 			{
@@ -532,9 +531,8 @@ namespace ID3TagEditLite
 			// The header is written again after the body, now with the final size.
 			bw.Seek(0, SeekOrigin.Begin);
 
-			// This size includes the 10 header bytes, which is why LoadV2TagSub starts counting
-			// from 10.
-			head.size = (int)i;
+			// The size excludes the 10 header bytes, as LoadV2Tag expects.
+			head.size = (int)i - TID3V2Head.HEAD_SIZE;
 			head.Write(bw);
 
 			byte[] ret = ms.ToArray();
