@@ -382,8 +382,9 @@ namespace ID3TagEditLite
 			}
 
 			Redraw(tags);
-			this.SaveEnd();
+			// Cleared before SaveEnd, whose callback may close the window that waited for this save.
 			this.working = false;
+			this.SaveEnd();
 		}
 
 		public bool Export(string filePath, string ext)

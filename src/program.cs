@@ -23,7 +23,7 @@ namespace ID3TagEditLite
         UndoMode undoMode;
         string lastModControlName = "";
         public bool    bCloseRequested = false;
-        public System.Windows.Threading.Dispatcher dispather;
+        public Control dispather;
 
         /// <summary>
         /// Per-window setup: menus take the system menu font, the list takes the saved font, and
@@ -60,9 +60,9 @@ namespace ID3TagEditLite
             pluginMgr.GetSelectedTagItemsCallback = new GetSelectedTagItemsHandler(GetSelectedTagItemsCallback);
             pluginMgr.SetUndoCallback = new SetUndoHandler(SetUndoCallback);
             pluginMgr.WorkingCallback = new WorkingHandler(WorkingCallback);
-            // Captured on the UI thread so manager callbacks raised from worker threads can
-            // marshal their UI updates back through it.
-            dispather = System.Windows.Threading.Dispatcher.CurrentDispatcher;
+            // This window marshals the UI updates of manager callbacks raised from worker threads
+            // back to its own thread.
+            dispather = this;
 
             // Column Name values become tagMgr.sortMethod on header click, so these strings are
             // the keys TTagComparer receives.
@@ -1090,12 +1090,12 @@ namespace ID3TagEditLite
         }
 
         /// <summary>
-        /// Called from manager work threads. Invoke blocks the caller until the UI thread runs the
-        /// update.
+        /// Called from manager work threads. BeginInvoke queues the update for the UI thread and
+        /// returns, so a Stop that waits on the UI thread for the worker can't deadlock with it.
         /// </summary>
         public void ProgressCallback(int percent)
         {
-            dispather.Invoke(() => { toolStripProgressBar.Value = percent;});
+            dispather.BeginInvoke((MethodInvoker)(() => { toolStripProgressBar.Value = percent;}));
         }
 
         /// <summary>
@@ -1103,7 +1103,7 @@ namespace ID3TagEditLite
         /// </summary>
         public void SaveEndCallback()
         {
-            dispather.Invoke(() =>
+            dispather.BeginInvoke((MethodInvoker)(() =>
             {
                 toolStripProgressBar.Value = 0;
                 if (bCloseRequested)
@@ -1111,12 +1111,12 @@ namespace ID3TagEditLite
                     bCloseRequested = false;
                     Close();
                 }
-            });
+            }));
         }
 
         public void RedrawCallback(List<TTagItem> tags)
         {
-            dispather.Invoke(() => {RedrawListViewMain(tags);});
+            dispather.BeginInvoke((MethodInvoker)(() => {RedrawListViewMain(tags);}));
         }
 
         public List<TTagItem> GetSelectedTagItemsCallback()

@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using ID3TagEditLite;
+using Xunit;
+
+/// <summary>
+/// Save and plugin runs go through the window's menu items and finish on a worker thread that
+/// calls back into the window.
+/// </summary>
+public class WorkerTests : TestBase
+{
+    static readonly string exeDir = Path.GetDirectoryName(typeof(Program).Assembly.Location);
+
+    public override void Dispose()
+    {
+        base.Dispose();
+        File.Delete(Path.Combine(exeDir, "Plugin.info"));
+        if (Directory.Exists(Path.Combine(exeDir, "Plugin")))
+        {
+            Directory.Delete(Path.Combine(exeDir, "Plugin"), true);
+        }
+    }
+
+    [Fact]
+    public void SaveMenuRewritesModifiedFilesRenamesAndClearsTheMark()
+    {
+        byte[] audio = Mp3.Audio(5000);
+        Mp3.Write(PathOf("a.mp3"), audio, Mp3.V1("Old", "Artist", "Album", "1999", "", 1, 17));
+        Mp3.Write(PathOf("b.mp3"), audio, Mp3.V1("Keep", "Artist", "Album", "1999", "", 2, 17));
+        FormMain fm = OpenWindow(PathOf("a.mp3"), PathOf("b.mp3"));
+        TTagItem a = fm.tagMgr.tags[0];
+        a.record.SetPropertyOfTitle("New");
+        a.record.SetPropertyOfFileName("renamed.mp3");
+        a.record.SetPropertyOfVersion(TTagVersion.V_2_3);
+        fm.RedrawListViewMain();
+        Assert.Equal("+", List(fm).Items[0].Text);
+
+        Click(fm, "saveToolStripMenuItem");
+        WaitFor(() => !fm.WorkingCallback() && List(fm).Items[0].Text == "-");
+
+        Assert.Equal("-", List(fm).Items[0].Text);
+        Assert.False(File.Exists(PathOf("a.mp3")));
+        var t = new TTagItem(new TTagManager());
+        Assert.True(t.LoadTag(PathOf("renamed.mp3")));
+        Assert.Equal("New", t.record.GetTitle());
+        Assert.Equal(TTagVersion.V_2_3, t.record.version);
+        byte[] saved = File.ReadAllBytes(PathOf("renamed.mp3"));
+        Assert.Equal(audio, saved.Skip((int)t.soundStartPos).Take((int)t.soundSize).ToArray());
+        Assert.Equal(audio.Length, t.soundSize);
+        Assert.Equal(Mp3.Concat(audio, Mp3.V1("Keep", "Artist", "Album", "1999", "", 2, 17)), File.ReadAllBytes(PathOf("b.mp3")));
+    }
+
+    [Fact]
+    public void PluginMenuItemRewritesEachSelectedTagWithUndoAndRedo()
+    {
+        File.WriteAllText(Path.Combine(exeDir, "Plugin.info"), ".sh\t\t\t\n");
+        Directory.CreateDirectory(Path.Combine(exeDir, "Plugin"));
+        string script = Path.Combine(exeDir, "Plugin", "Upper Title.sh");
+        File.WriteAllText(script, "#!/bin/sh\nread path; read track; read name; read title; read album; read artist; read year; read comment; read genre\n" +
+            "echo \"$path\"; echo \"$track\"; echo \"$name\"; echo \"$title\" | tr a-z A-Z\necho \"$album\"; echo \"$artist+\"; echo \"$year\"; echo \"$comment\"; echo \"$genre\"\n");
+        System.Diagnostics.Process.Start("chmod", "+x \"" + script + "\"").WaitForExit();
+        foreach (var n in new[] { "a", "b", "c" })
+        {
+            Mp3.Write(PathOf(n + ".mp3"), Mp3.Audio(100), Mp3.V1("song " + n, "x", "", "", "", 0, 0));
+        }
+        FormMain fm = OpenWindow(dir);
+        Select(fm, 0, 2);
+        var pluginMenu = Get<ToolStripMenuItem>(fm, "pluginToolStripMenuItem");
+        var item = pluginMenu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Upper Title");
+
+        item.PerformClick();
+        WaitFor(() => !fm.WorkingCallback() && List(fm).Items[2].SubItems[3].Text == "SONG C");
+
+        Assert.Equal(new[] { "SONG A", "song b", "SONG C" }, fm.tagMgr.tags.Select(t => t.record.GetTitle()).ToArray());
+        Assert.Equal(new[] { "x+", "x", "x+" }, fm.tagMgr.tags.Select(t => t.record.GetArtist()).ToArray());
+        Assert.Equal(new[] { "+", "-", "+" }, List(fm).Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
+
+        Click(fm, "undoToolStripMenuItem");
+        Assert.Equal(new[] { "song a", "song b", "song c" }, fm.tagMgr.tags.Select(t => t.record.GetTitle()).ToArray());
+
+        Click(fm, "redoPluginToolStripMenuItem");
+        WaitFor(() => !fm.WorkingCallback() && List(fm).Items[0].SubItems[3].Text == "SONG A");
+        Assert.Equal("SONG A", fm.tagMgr.tags[0].record.GetTitle());
+    }
+}
