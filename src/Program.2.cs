@@ -30,6 +30,17 @@ namespace ID3TagEditLite
 					return;
 				}
 			}
+			// Under Mono other processes are named after the runtime, so the running instance also
+			// holds a lock on a file in the temp folder.
+			try
+			{
+				instanceLock = new System.IO.FileStream(System.IO.Path.Combine(System.IO.Path.GetTempPath(), moduleName + ".lock"), System.IO.FileMode.OpenOrCreate);
+				instanceLock.Lock(0, 1);
+			}
+			catch (System.IO.IOException)
+			{
+				return;
+			}
 
 			thePref.Beginning();
 			theGenre.Setup();
@@ -44,6 +55,8 @@ namespace ID3TagEditLite
 
 			thePref.Ending();
 		}
+
+		static System.IO.FileStream instanceLock;
 
 		public static List<FormMain> mainFormList = new List<FormMain>();
 		public static Preferences thePref = new Preferences();

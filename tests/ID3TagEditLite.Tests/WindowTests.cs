@@ -26,6 +26,41 @@ public class WindowTests : TestBase
     }
 
     [Fact]
+    public void SecondInstanceExitsAtOnce()
+    {
+        Func<System.Diagnostics.Process> start = () =>
+        {
+            var psi = new System.Diagnostics.ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" \"" + dir + "\"") { UseShellExecute = false };
+            psi.EnvironmentVariables["XDG_CONFIG_HOME"] = dir;
+            return System.Diagnostics.Process.Start(psi);
+        };
+        var first = start();
+        try
+        {
+            string lockPath = Path.Combine(Path.GetTempPath(), "ID3TagEditLite.lock");
+            WaitFor(() =>
+            {
+                try
+                {
+                    using (var fs = new FileStream(lockPath, FileMode.OpenOrCreate)) { fs.Lock(0, 1); }
+                    return false;
+                }
+                catch (IOException)
+                {
+                    return true;
+                }
+            });
+            var second = start();
+            Assert.True(second.WaitForExit(10000));
+            Assert.False(first.HasExited);
+        }
+        finally
+        {
+            first.Kill();
+        }
+    }
+
+    [Fact]
     public void EditDialogWritesTheEditedFieldsBackOnOk()
     {
         var rec = new TTagRecord();
