@@ -27,4 +27,29 @@ public class CsvTests
         Assert.Equal(3, tag.record.track);
         Assert.Equal("a.mp3", tag.record.fileName);
     }
+
+    [Fact]
+    public void TsvExportWritesALinePerTagAndImportStopsAtTheFirstEmptyLine()
+    {
+        var mgr = new TTagManager();
+        foreach (string title in new[] { "One", "Two", "Three" })
+        {
+            var tag = new TTagItem(mgr);
+            tag.record.title.str = title;
+            mgr.tags.Add(tag);
+        }
+        string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".tsv");
+        mgr.Export(path, ".tsv");
+        string[] lines = File.ReadAllLines(path);
+        Assert.Equal(new[] { "\t\tOne\t\t\t\t\t(0)", "\t\tTwo\t\t\t\t\t(0)", "\t\tThree\t\t\t\t\t(0)" }, lines);
+
+        File.WriteAllLines(path, new[] { "1\tx.mp3\tFirst", "", "3\tz.mp3\tThird" });
+        mgr.Import(path, ".tsv");
+        File.Delete(path);
+
+        Assert.Equal("First", mgr.tags[0].record.GetTitle());
+        Assert.Equal("x.mp3", mgr.tags[0].record.fileName);
+        Assert.Equal("Two", mgr.tags[1].record.GetTitle());
+        Assert.Equal("Three", mgr.tags[2].record.GetTitle());
+    }
 }

@@ -90,7 +90,7 @@ public abstract class TestBase : IDisposable
         {
             foreach (Form f in Application.OpenForms)
             {
-                if (f is T && f.Visible)
+                if (f is T && f.Visible && !(f is FormMain))
                 {
                     timer.Stop();
                     drive((T)f);
@@ -99,6 +99,62 @@ public abstract class TestBase : IDisposable
             }
         };
         timer.Start();
+    }
+
+    /// <summary>
+    /// Presses the button of the next message box that bears this text.
+    /// </summary>
+    protected static void Answer(string button)
+    {
+        WhenOpen<Form>(box =>
+        {
+            foreach (Control c in box.Controls)
+            {
+                if (c is Button && c.Text.Replace("&", "") == button)
+                {
+                    ((Button)c).PerformClick();
+                }
+            }
+        });
+    }
+
+    /// <summary>
+    /// Writes name.mp3 with 200 audio bytes and an ID3v1.1 trailer.
+    /// </summary>
+    protected string Song(string name, string title, int track)
+    {
+        Mp3.Write(PathOf(name + ".mp3"), Mp3.Audio(200), Mp3.V1(title, "Artist", "Album", "2001", "", track, 17));
+        return PathOf(name + ".mp3");
+    }
+
+    protected static TTagItem Load(string path)
+    {
+        var mgr = new TTagManager();
+        mgr.LoadTagFiles(path);
+        return mgr.tags[0];
+    }
+
+    /// <summary>
+    /// Saves the modified tags of the tag's manager and waits for the worker thread.
+    /// </summary>
+    protected static void Save(TTagItem tag)
+    {
+        tag.container.WorkingCallback = () => false;
+        tag.container.SaveFiles();
+        while (tag.container.IsWorking())
+        {
+            System.Threading.Thread.Sleep(10);
+        }
+    }
+
+    protected static string[] Titles(FormMain fm)
+    {
+        var titles = new List<string>();
+        foreach (TTagItem t in fm.tagMgr.tags)
+        {
+            titles.Add(t.record.GetTitle());
+        }
+        return titles.ToArray();
     }
 
     /// <summary>

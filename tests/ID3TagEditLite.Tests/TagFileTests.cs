@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using ID3TagEditLite;
 using Xunit;
 
@@ -10,23 +9,6 @@ using Xunit;
 /// </summary>
 public class TagFileTests : TestBase
 {
-    static TTagItem Load(string path)
-    {
-        var mgr = new TTagManager();
-        Assert.Equal(1, mgr.LoadTagFiles(path));
-        return mgr.tags[0];
-    }
-
-    static void Save(TTagItem tag)
-    {
-        tag.container.WorkingCallback = () => false;
-        tag.container.SaveFiles();
-        while (tag.container.IsWorking())
-        {
-            Thread.Sleep(10);
-        }
-    }
-
     static byte[] AudioOf(TTagItem t)
     {
         return File.ReadAllBytes(t.filePath).Skip((int)t.soundStartPos).Take((int)t.soundSize).ToArray();
@@ -67,5 +49,70 @@ public class TagFileTests : TestBase
         Assert.Equal(new[] { "3", "a.mp3", "Title 2", "Album", "Artist", "1999", "note", "(9)" }, r.record.getTagStringCallbackHandlerTable.Select(f => f()).ToArray());
         Assert.Equal(12, r.record.trackMax);
         Assert.Equal(Mp3.Latin1.GetBytes("ID3"), File.ReadAllBytes(PathOf("a.mp3")).Take(3).ToArray());
+    }
+
+    [Fact]
+    public void ReadsV10AndV11TrailersAndSavesV1InPlace()
+    {
+        Mp3.Write(PathOf("a.mp3"), Mp3.Audio(300), Mp3.V1("Title", "Artist", "Album", "1999", "Note", 5, 9));
+        Mp3.Write(PathOf("b.mp3"), Mp3.Audio(300), Mp3.V1("Title", "Artist", "Album", "1999", new string('c', 30), -1, 9));
+
+        TTagRecord a = Load(PathOf("a.mp3")).record;
+        Assert.Equal(TTagVersion.V_1_1, a.version);
+        Assert.Equal(new[] { "5", "a.mp3", "Title", "Album", "Artist", "1999", "Note", "(9)" }, a.getTagStringCallbackHandlerTable.Select(f => f()).ToArray());
+        TTagItem b = Load(PathOf("b.mp3"));
+        Assert.Equal(TTagVersion.V_1_0, b.record.version);
+        Assert.Equal(new string('c', 30), b.record.GetComment());
+        Assert.Equal(0, b.record.track);
+        Assert.Equal(300, b.soundSize);
+
+        b.record.SetPropertyOfTitle("New");
+        Save(b);
+        Assert.Equal(Mp3.Concat(Mp3.Audio(300), Mp3.V1("New", "Artist", "Album", "1999", new string('c', 30), -1, 9)), File.ReadAllBytes(PathOf("b.mp3")));
+    }
+
+    [Fact]
+    public void ReadsV2FramesAndWritesBackTheOnesItDoesNotEdit()
+    {
+        byte[] front = { 9, 8, 7 }, back = { 6, 5 };
+        Mp3.Write(PathOf("a.mp3"), Mp3.V2(3, 0,
+            Mp3.Text(3, "TIT2", "\u03a9mega", true),
+            Mp3.Text(3, "TRCK", "3/12"),
+            Mp3.Frame(3, "COMM", Mp3.Concat(new byte[] { 0 }, Mp3.Latin1.GetBytes("engdesc\0kept"))),
+            Mp3.Frame(3, "COMM", Mp3.Concat(new byte[] { 0 }, Mp3.Latin1.GetBytes("eng\0note"))),
+            Mp3.Frame(3, "APIC", Mp3.Concat(Mp3.Latin1.GetBytes("\0image/png\0\u0003\0"), front)),
+            Mp3.Frame(3, "APIC", Mp3.Concat(Mp3.Latin1.GetBytes("\0image/jpeg\0\u0004\0"), back)),
+            Mp3.Text(3, "TXXX", "extra")), Mp3.Audio(50));
+
+        TTagItem t = Load(PathOf("a.mp3"));
+        Assert.Equal("\u03a9mega", t.record.GetTitle());
+        Assert.Equal(TTagEncoding.UTF16, t.record.loadEnc);
+        Assert.Equal("3/12", t.record.GetTrackAndTrackMaxString());
+        Assert.Equal("note", t.record.GetComment());
+        Assert.Equal(front, t.record.picture.pictureData);
+        Assert.Equal("PNG", t.record.picture.imageFormat);
+        Assert.Equal(new[] { "COMM" }, t.record.systemComment.Select(f => f.frameId).ToArray());
+        Assert.Equal(back, t.record.otherPicture[0].GetAsTagPicture().pictureData);
+        Assert.Equal(new[] { "TXXX" }, t.record.other.Select(f => f.frameId).ToArray());
+
+        t.record.bModify = true;
+        Save(t);
+        TTagRecord r = Load(PathOf("a.mp3")).record;
+        Assert.Equal("\u03a9mega", r.GetTitle());
+        Assert.Equal("kept", r.systemComment[0].GetAsID3V2Comment().text.GetDecodeString());
+        Assert.Equal(back, r.otherPicture[0].GetAsTagPicture().pictureData);
+        Assert.Equal("extra", r.other[0].GetAsTagString().GetDecodeString());
+        Assert.Equal(front, r.picture.pictureData);
+        Assert.Equal(Mp3.Audio(50), AudioOf(Load(PathOf("a.mp3"))));
+    }
+
+    [Theory]
+    [InlineData("(9)Metal")]
+    [InlineData("metal")]
+    [InlineData("Unknown/Metal")]
+    public void ReadsTheGenreAsANumberOrAName(string tcon)
+    {
+        Mp3.Write(PathOf("a.mp3"), Mp3.V2(4, 0, Mp3.Text(4, "TCON", tcon)), Mp3.Audio(10));
+        Assert.Equal(9, Load(PathOf("a.mp3")).record.genre);
     }
 }

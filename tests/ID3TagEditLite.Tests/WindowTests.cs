@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using ID3TagEditLite;
 using Xunit;
@@ -57,6 +58,127 @@ public class WindowTests : TestBase
         finally
         {
             first.Kill();
+        }
+    }
+
+    [Fact]
+    public void NewWindowIsListedInTheWindowMenuAndExitClosesEveryWindowThatAgrees()
+    {
+        FormMain first = OpenWindow(Song("a", "Alpha", 1));
+        first.DesktopBounds = new System.Drawing.Rectangle(0, 0, 500, 400);
+        Click(first, "newToolStripMenuItem");
+        FormMain second = Program.mainFormList[1];
+        Assert.Equal(new System.Drawing.Rectangle(20, 20, 500, 400), second.DesktopBounds);
+        var windows = Get<ToolStripMenuItem>(first, "windowToolStripMenuItem").DropDownItems;
+        Assert.Equal(new[] { Path.GetFileName(dir), "untitled" }, new[] { windows[0].Text, windows[1].Text });
+        windows[1].PerformClick();
+
+        first.tagMgr.tags[0].record.SetPropertyOfTitle("Changed");
+        Answer("Cancel");
+        Click(second, "exitToolStripMenuItem");
+
+        Assert.True(second.IsDisposed);
+        Assert.Equal(new[] { first }, Program.mainFormList);
+    }
+
+    [Fact]
+    public void DroppedFoldersAreListedAndADroppedTsvIsImported()
+    {
+        Song("a", "Alpha", 1);
+        FormMain fm = OpenWindow();
+        Action<string> drop = path =>
+        {
+            var data = new DataObject(DataFormats.FileDrop, new[] { path });
+            Call(fm, "MainForm_DragDrop", fm, new DragEventArgs(data, 0, 0, 0, DragDropEffects.All, DragDropEffects.All));
+        };
+
+        drop(dir);
+        Assert.Equal(new[] { "Alpha" }, Titles(fm));
+        File.WriteAllText(PathOf("t.tsv"), "7\ta.mp3\tImported\n");
+        drop(PathOf("t.tsv"));
+        Assert.Equal(new[] { "Imported" }, Titles(fm));
+        Assert.Equal(7, fm.tagMgr.tags[0].record.track);
+    }
+
+    [Fact]
+    public void ClearFileListAsksFirstWhenTagsAreModified()
+    {
+        FormMain fm = OpenWindow(Song("a", "Alpha", 1));
+        fm.tagMgr.tags[0].record.SetPropertyOfTitle("Changed");
+        Answer("No");
+        Click(fm, "clearFileListToolStripMenuItem");
+
+        Assert.Empty(fm.tagMgr.tags);
+        Assert.Empty(List(fm).Items);
+        Assert.EndsWith(" : untitled", fm.Text);
+    }
+
+    [Fact]
+    public void ClosingWithUnsavedChangesSavesOnYesThenCloses()
+    {
+        FormMain keep = OpenWindow();
+        FormMain fm = OpenWindow(Song("a", "Alpha", 1));
+        fm.tagMgr.tags[0].record.SetPropertyOfTitle("Saved");
+        Answer("Yes");
+        Click(fm, "closeToolStripMenuItem");
+        WaitFor(() => fm.IsDisposed);
+
+        Assert.True(fm.IsDisposed);
+        Assert.Equal(new[] { keep }, Program.mainFormList);
+        Assert.Equal("Saved", Load(PathOf("a.mp3")).record.GetTitle());
+    }
+
+    [Fact]
+    public void PreferencesOfTheFirstWindowAreWrittenAtExitAndReadAtStart()
+    {
+        string old = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
+        try
+        {
+            FormMain keep = OpenWindow();
+            FormMain fm = OpenWindow();
+            fm.bFirstWindow = true;
+            List(fm).Columns[3].Width = 123;
+            Click(fm, "closeToolStripMenuItem");
+            Program.thePref.Ending();
+
+            var read = new Preferences();
+            Assert.True(read.Beginning());
+            Assert.Equal(123, read.columnWidthTitle);
+            Assert.Equal(fm.DesktopBounds, read.userBounds);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", old);
+            Program.thePref.columnWidthTitle = 100;
+        }
+    }
+
+    [Fact]
+    public void PreferencesOkAppliesTheCodePageToEveryListedTag()
+    {
+        Mp3.Write(PathOf("a.mp3"), Mp3.Audio(10), Mp3.V1("\u00e9", "", "", "", "", 1, 0));
+        FormMain fm = OpenWindow(dir);
+        Assert.Equal("\u00e9", List(fm).Items[0].SubItems[3].Text);
+        try
+        {
+            WhenOpen<FormPreferencesDlg>(dlg =>
+            {
+                var pages = Get<ComboBox>(dlg, "cbxCodePage");
+                pages.SelectedIndex = pages.Items.IndexOf(pages.Items.Cast<string>().First(n => n.StartsWith("CP1251 ")));
+                Get<CheckBox>(dlg, "chkAutoAppendCoverImage").Checked = true;
+                Get<Button>(dlg, "btnOK").PerformClick();
+            });
+            Click(fm, "preferencesToolStripMenuItem");
+
+            Assert.Equal(1251, Program.thePref.ansiCodePage);
+            Assert.True(Program.thePref.autoAppendCoverImage);
+            Assert.Equal("\u0439", List(fm).Items[0].SubItems[3].Text);
+        }
+        finally
+        {
+            Program.thePref.ansiCodePage = 1252;
+            Program.thePref.autoAppendCoverImage = false;
         }
     }
 

@@ -53,6 +53,25 @@ public class WorkerTests : TestBase
     }
 
     [Fact]
+    public void EscStopsARunningSaveAndLeavesTheFilesAsTheyWere()
+    {
+        byte[] original = Mp3.Concat(Mp3.V2(3, 10, Mp3.Text(3, "TIT2", "Big")), Mp3.Audio(3000000));
+        File.WriteAllBytes(PathOf("big.mp3"), original);
+        FormMain fm = OpenWindow(dir);
+        Click(fm, "touchToolStripMenuItem");
+
+        Click(fm, "saveToolStripMenuItem");
+        Assert.True(fm.tagMgr.IsWorking());
+        Call(fm, "listViewMain_KeyDown", List(fm), new KeyEventArgs(Keys.Escape));
+
+        Assert.False(fm.tagMgr.IsWorking());
+        Assert.Equal(new[] { PathOf("big.mp3") }, Directory.GetFiles(dir));
+        Assert.Equal(original, File.ReadAllBytes(PathOf("big.mp3")));
+        Application.DoEvents();
+        Assert.Equal("+", List(fm).Items[0].Text);
+    }
+
+    [Fact]
     public void PluginMenuItemRewritesEachSelectedTagWithUndoAndRedo()
     {
         File.WriteAllText(Path.Combine(exeDir, "Plugin.info"), ".sh\t\t\t\n");
