@@ -199,6 +199,25 @@ public class EditTests : TestBase
     }
 
     [Fact]
+    public void FontMenuSetsTheListFontOfEveryWindow()
+    {
+        FormMain other = OpenWindow();
+        float old = Program.thePref.fontSize;
+        List(fm).Font = new System.Drawing.Font(List(fm).Font.FontFamily, 20);
+        try
+        {
+            Answer("OK");
+            Click(fm, "fontToolStripMenuItem");
+            Assert.Equal(20, Program.thePref.fontSize);
+            Assert.Equal(20, List(other).Font.Size);
+        }
+        finally
+        {
+            Program.thePref.fontSize = old;
+        }
+    }
+
+    [Fact]
     public void ColumnClickSortsByThatColumnWithTiesByFileNameThenTitle()
     {
         Rec(0).SetPropertyOfFileName("z.mp3");

@@ -174,6 +174,10 @@ public class WindowTests : TestBase
             Assert.Equal(1251, Program.thePref.ansiCodePage);
             Assert.True(Program.thePref.autoAppendCoverImage);
             Assert.Equal("\u0439", List(fm).Items[0].SubItems[3].Text);
+            File.WriteAllBytes(PathOf("b.png"), new byte[] { 1 });
+            fm.AddMP3Files(new[] { Song("b", "Beta", 2) });
+            Assert.Equal(new byte[] { 1 }, fm.tagMgr.tags[1].record.picture.pictureData);
+            Assert.Equal("+", List(fm).Items[1].Text);
         }
         finally
         {
