@@ -147,6 +147,17 @@ public abstract class TestBase : IDisposable
         }
     }
 
+    /// <summary>
+    /// The bytes of the tag's file that the tag takes for audio.
+    /// </summary>
+    protected static byte[] AudioOf(TTagItem t)
+    {
+        byte[] data = File.ReadAllBytes(t.filePath);
+        byte[] audio = new byte[t.soundSize];
+        Array.Copy(data, t.soundStartPos, audio, 0, t.soundSize);
+        return audio;
+    }
+
     protected static string[] Titles(FormMain fm)
     {
         var titles = new List<string>();

@@ -9,11 +9,6 @@ using Xunit;
 /// </summary>
 public class TagFileTests : TestBase
 {
-    static byte[] AudioOf(TTagItem t)
-    {
-        return File.ReadAllBytes(t.filePath).Skip((int)t.soundStartPos).Take((int)t.soundSize).ToArray();
-    }
-
     static string Id(int major, string v22, string v23)
     {
         return major == 2 ? v22 : v23;

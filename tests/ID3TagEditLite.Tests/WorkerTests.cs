@@ -42,13 +42,10 @@ public class WorkerTests : TestBase
 
         Assert.Equal("-", List(fm).Items[0].Text);
         Assert.False(File.Exists(PathOf("a.mp3")));
-        var t = new TTagItem(new TTagManager());
-        Assert.True(t.LoadTag(PathOf("renamed.mp3")));
+        TTagItem t = Load(PathOf("renamed.mp3"));
         Assert.Equal("New", t.record.GetTitle());
         Assert.Equal(TTagVersion.V_2_3, t.record.version);
-        byte[] saved = File.ReadAllBytes(PathOf("renamed.mp3"));
-        Assert.Equal(audio, saved.Skip((int)t.soundStartPos).Take((int)t.soundSize).ToArray());
-        Assert.Equal(audio.Length, t.soundSize);
+        Assert.Equal(audio, AudioOf(t));
         Assert.Equal(Mp3.Concat(audio, Mp3.V1("Keep", "Artist", "Album", "1999", "", 2, 17)), File.ReadAllBytes(PathOf("b.mp3")));
     }
 
@@ -92,12 +89,12 @@ public class WorkerTests : TestBase
         item.PerformClick();
         WaitFor(() => !fm.WorkingCallback() && List(fm).Items[2].SubItems[3].Text == "SONG C");
 
-        Assert.Equal(new[] { "SONG A", "song b", "SONG C" }, fm.tagMgr.tags.Select(t => t.record.GetTitle()).ToArray());
+        Assert.Equal(new[] { "SONG A", "song b", "SONG C" }, Titles(fm));
         Assert.Equal(new[] { "x+", "x", "x+" }, fm.tagMgr.tags.Select(t => t.record.GetArtist()).ToArray());
         Assert.Equal(new[] { "+", "-", "+" }, List(fm).Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
 
         Click(fm, "undoToolStripMenuItem");
-        Assert.Equal(new[] { "song a", "song b", "song c" }, fm.tagMgr.tags.Select(t => t.record.GetTitle()).ToArray());
+        Assert.Equal(new[] { "song a", "song b", "song c" }, Titles(fm));
 
         Click(fm, "redoPluginToolStripMenuItem");
         WaitFor(() => !fm.WorkingCallback() && List(fm).Items[0].SubItems[3].Text == "SONG A");
