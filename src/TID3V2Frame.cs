@@ -44,9 +44,10 @@ namespace ID3TagEditLite
             {
             m_version = value;
             // Header widths depend on the version. V_2_2 uses a 3-byte id, a 3-byte size and no
-            // flags (6 bytes). Later versions use 4 + 4 + 2 flag bytes (10 bytes).
-            if(m_version == TTagVersion.V_2_2) { m_frameIDSize = 3; m_dataSizeSize = 3; m_flagsSize = 0; return; }
-            else { m_frameIDSize = 4; m_dataSizeSize = 4; m_flagsSize = 2; return; }
+            // flags (6 bytes). Later versions use 4 + 4 + 2 flag bytes (10 bytes), zeroed here.
+            if(m_version == TTagVersion.V_2_2) { m_frameIDSize = 3; m_dataSizeSize = 3; m_flagsSize = 0; }
+            else { m_frameIDSize = 4; m_dataSizeSize = 4; m_flagsSize = 2; }
+            flags = new byte[m_flagsSize];
             }
         public TTagString GetAsTagString()
             {
@@ -176,8 +177,9 @@ namespace ID3TagEditLite
             bw.Write(idBytes);
 
             // Write emits body as it is, so bodyBytes must equal body.Length or the stored size
-            // will not match the bytes that follow. The size field is m_dataSizeSize bytes wide.
-            bw.Write( SynchsafeInt.make(bodyBytes, m_dataSizeSize) );
+            // will not match the bytes that follow. The size field is m_dataSizeSize bytes wide,
+            // synchsafe (7 bits a byte) under V_2_4.
+            bw.Write( SynchsafeInt.make(bodyBytes, m_dataSizeSize, (m_version == TTagVersion.V_2_4) ? 7 : 8) );
             if(m_flagsSize > 0)
                 bw.Write(flags);
                 
@@ -195,7 +197,7 @@ namespace ID3TagEditLite
             body = new byte[bodyBytes];
             body[0] = (byte)ts.encoding;
             Array.Copy(ts.original, 0, body, 1, ts.original.Length);
-            m_version = version;
+            SetVersion(version);
             return true;
             }
 
@@ -219,7 +221,7 @@ namespace ID3TagEditLite
             // Encoding 0 marks the text as single-byte.
             body[0] = 0;
             Array.Copy(sBytes, 0, body, 1, sBytes.Length);
-            m_version = version;
+            SetVersion(version);
             return true;
             }
 
@@ -234,6 +236,7 @@ namespace ID3TagEditLite
         public bool MakeCommentFrame(string inFrameId, TTagString ts,TTagVersion version)
             {
             frameId = inFrameId;
+            SetVersion(version);
             // An empty comment produces no frame, and the caller writes nothing.
             if (ts.original.Length == 0) return false;
             // Example: a 5-byte single-byte comment gives 5 + 1 encoding + 3 language + 1
@@ -273,6 +276,7 @@ namespace ID3TagEditLite
         public bool MakePictureFrame(string inFrameId, TTagPicture tp,TTagVersion version)
             {
             frameId = inFrameId;
+            SetVersion(version);
 
             if (tp.IsNull()) return false;
             string fmt = tp.imageFormat;
@@ -356,7 +360,7 @@ namespace ID3TagEditLite
             // so no frame is parsed. Only the id width is reported as consumed.
             if (idb.Length == 0 || idb[0] == 0) return m_frameIDSize; // signal we are out of frames id = 0
             frameId = aEnc.GetString(idb);
-            bodyBytes = SynchsafeInt.parse(br.ReadBytes(m_dataSizeSize));
+            bodyBytes = SynchsafeInt.parse(br.ReadBytes(m_dataSizeSize), (m_version == TTagVersion.V_2_4) ? 7 : 8);
             if (m_flagsSize > 0)
                 flags = br.ReadBytes(m_flagsSize);
             // A negative parsed size is treated as an empty body.

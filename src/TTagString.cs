@@ -62,7 +62,8 @@ namespace ID3TagEditLite
 
 			if (encoding == TTagEncoding.UTF16 && original.Length >= 2)
 			{
-				UnicodeEncoding ue = new UnicodeEncoding();
+				// A leading FE FF marks big-endian text; anything else is read as little-endian.
+				UnicodeEncoding ue = new UnicodeEncoding(original[0] == 0xFE && original[1] == 0xFF, true);
 				// Trimming the BOM characters also strips a mark decoded in either byte order.
 				str = ue.GetString(original).Trim(sepChars2);
 				if (str.Length == 1 && (str[0] == CHAR_BOM_BIG_ENDIAN || str[0] == CHAR_BOM_LITTLE_ENDIAN))

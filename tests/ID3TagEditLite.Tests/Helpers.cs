@@ -240,14 +240,17 @@ public static class Mp3
         return ms.ToArray();
     }
 
+    /// <summary>
+    /// A frame whose size is plain big-endian, or 7 bits a byte for v2.4.
+    /// </summary>
     public static byte[] Frame(int major, string id, byte[] body)
     {
         var ms = new MemoryStream();
         ms.Write(Latin1.GetBytes(id), 0, id.Length);
-        int n = major == 2 ? 3 : 4;
+        int n = major == 2 ? 3 : 4, bits = major == 4 ? 7 : 8;
         for (int i = n - 1; i >= 0; i--)
         {
-            ms.WriteByte((byte)(body.Length >> (8 * i)));
+            ms.WriteByte((byte)(body.Length >> (bits * i) & ((1 << bits) - 1)));
         }
         if (major > 2)
         {

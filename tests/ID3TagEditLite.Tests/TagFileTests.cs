@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using ID3TagEditLite;
 using Xunit;
 
@@ -21,10 +22,11 @@ public class TagFileTests : TestBase
     public void V2TagSavedTwiceKeepsTheAudioAndEveryField(int major)
     {
         byte[] audio = Mp3.Audio(1000);
+        string album = new string('a', 200);
         Mp3.Write(PathOf("a.mp3"), Mp3.V2(major, 30,
             Mp3.Text(major, Id(major, "TT2", "TIT2"), "Title"),
             Mp3.Text(major, Id(major, "TP1", "TPE1"), "Artist"),
-            Mp3.Text(major, Id(major, "TAL", "TALB"), "Album"),
+            Mp3.Text(major, Id(major, "TAL", "TALB"), album),
             Mp3.Text(major, Id(major, "TYE", "TYER"), "1999"),
             Mp3.Text(major, Id(major, "TCO", "TCON"), "(9)"),
             Mp3.Text(major, Id(major, "TRK", "TRCK"), "3/12"),
@@ -41,7 +43,7 @@ public class TagFileTests : TestBase
         TTagItem r = Load(PathOf("a.mp3"));
         Assert.Equal(audio, AudioOf(r));
         Assert.Equal((TTagVersion)major, r.record.version);
-        Assert.Equal(new[] { "3", "a.mp3", "Title 2", "Album", "Artist", "1999", "note", "(9)" }, r.record.getTagStringCallbackHandlerTable.Select(f => f()).ToArray());
+        Assert.Equal(new[] { "3", "a.mp3", "Title 2", album, "Artist", "1999", "note", "(9)" }, r.record.getTagStringCallbackHandlerTable.Select(f => f()).ToArray());
         Assert.Equal(12, r.record.trackMax);
         Assert.Equal(Mp3.Latin1.GetBytes("ID3"), File.ReadAllBytes(PathOf("a.mp3")).Take(3).ToArray());
     }
@@ -73,6 +75,7 @@ public class TagFileTests : TestBase
         Mp3.Write(PathOf("a.mp3"), Mp3.V2(3, 0,
             Mp3.Text(3, "TIT2", "\u03a9mega", true),
             Mp3.Text(3, "TRCK", "3/12"),
+            Mp3.Frame(3, "TPE1", Mp3.Concat(new byte[] { 1 }, Encoding.BigEndianUnicode.GetPreamble(), Encoding.BigEndianUnicode.GetBytes("Big"))),
             Mp3.Frame(3, "COMM", Mp3.Concat(new byte[] { 0 }, Mp3.Latin1.GetBytes("engdesc\0kept"))),
             Mp3.Frame(3, "COMM", Mp3.Concat(new byte[] { 0 }, Mp3.Latin1.GetBytes("eng\0note"))),
             Mp3.Frame(3, "APIC", Mp3.Concat(Mp3.Latin1.GetBytes("\0image/png\0\u0003\0"), front)),
@@ -83,6 +86,7 @@ public class TagFileTests : TestBase
         Assert.Equal("\u03a9mega", t.record.GetTitle());
         Assert.Equal(TTagEncoding.UTF16, t.record.loadEnc);
         Assert.Equal("3/12", t.record.GetTrackAndTrackMaxString());
+        Assert.Equal("Big", t.record.GetArtist());
         Assert.Equal("note", t.record.GetComment());
         Assert.Equal(front, t.record.picture.pictureData);
         Assert.Equal("PNG", t.record.picture.imageFormat);
