@@ -68,33 +68,44 @@ namespace ID3TagEditLite
             StreamWriter stdin = new StreamWriter(proc.StandardInput.BaseStream, encoding);
             StreamReader stdout = proc.StandardOutput;
 
-            // input
-            string path = tag.filePath;
-            // Backslashes become forward slashes before the path is sent to the plugin.
-            path = path.Replace('\\', '/');
-            stdin.WriteLine(path);
-            foreach (GetTagStringHandler function in callback)
+            try
             {
-                stdin.WriteLine(function.Invoke());
-            }
-            // stdin is closed before reading, so the plugin sees end of input; it must consume all
-            // of it.
-            stdin.Close();
+                // input
+                string path = tag.filePath;
+                // Backslashes become forward slashes before the path is sent to the plugin.
+                path = path.Replace('\\', '/');
+                stdin.WriteLine(path);
+                foreach (GetTagStringHandler function in callback)
+                {
+                    stdin.WriteLine(function.Invoke());
+                }
+                // stdin is closed before reading, so the plugin sees end of input; it must consume
+                // all of it.
+                stdin.Close();
 
-            // output
-            path = stdout.ReadLine();
-            foreach (SetTagStringHandler function in set)
+                // output
+                path = stdout.ReadLine();
+                foreach (SetTagStringHandler function in set)
+                {
+                    string str2 = stdout.ReadLine();
+                    // Short output leaves the remaining fields unchanged.
+                    if (str2 == null) break;
+                    function.Invoke(str2);
+                }
+
+                stdout.Close();
+
+                proc.WaitForExit();
+            }
+            catch (IOException)
             {
-                string str2 = stdout.ReadLine();
-                // Short output leaves the remaining fields unchanged.
-                if (str2 == null) break;
-                function.Invoke(str2);
+                // The plugin quit or closed its pipe early; the fields it did not return are kept.
+                return false;
             }
-
-            stdout.Close();
-
-            proc.WaitForExit();
-            proc.Close();
+            finally
+            {
+                proc.Close();
+            }
 
 
             return true;

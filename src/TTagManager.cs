@@ -190,6 +190,8 @@ namespace ID3TagEditLite
 
 			DateTime[] lwa = new DateTime[tags.Count];
 			DateTime[] lca = new DateTime[tags.Count];
+			// Where the audio starts in each rewritten file, taken up once the file is replaced.
+			long[] newSoundStartPos = new long[tags.Count];
 
 			// 全体サイズを計算
 
@@ -308,11 +310,11 @@ namespace ID3TagEditLite
 
 						if (tag.record.version < TTagVersion.V_2_2)
 						{
-							tag.soundStartPos = 0;
+							newSoundStartPos[i] = 0;
 						}
 						else
 						{
-							tag.soundStartPos = data.Length;
+							newSoundStartPos[i] = data.Length;
 						}
 
 						bw.Close();
@@ -362,11 +364,16 @@ namespace ID3TagEditLite
 							catch (Exception e)
 							{
 								System.Diagnostics.Debug.WriteLine(e.Message);
+								// The original is already deleted, so the new file takes its
+								// name back and the rename is dropped.
+								newFilePath = tag.filePath;
+								tag.record.fileName = System.IO.Path.GetFileName(newFilePath);
+								System.IO.File.Move(tag.tempFilePath, newFilePath);
 							}
+							tag.soundStartPos = newSoundStartPos[i];
 						}
 
-						// The new path is stored even when Move failed, and the failure is only
-						// written to debug output.
+						// A failed rename is only written to debug output.
 						tag.filePath = newFilePath;
 
 						if (bTimeCopy == true)

@@ -29,11 +29,14 @@ public class WorkerTests : TestBase
         byte[] audio = Mp3.Audio(5000);
         Mp3.Write(PathOf("a.mp3"), audio, Mp3.V1("Old", "Artist", "Album", "1999", "", 1, 17));
         Mp3.Write(PathOf("b.mp3"), audio, Mp3.V1("Keep", "Artist", "Album", "1999", "", 2, 17));
-        FormMain fm = OpenWindow(PathOf("a.mp3"), PathOf("b.mp3"));
+        Mp3.Write(PathOf("c.mp3"), audio, Mp3.V1("Third", "Artist", "Album", "1999", "", 3, 17));
+        FormMain fm = OpenWindow(PathOf("a.mp3"), PathOf("b.mp3"), PathOf("c.mp3"));
         TTagItem a = fm.tagMgr.tags[0];
         a.record.SetPropertyOfTitle("New");
         a.record.SetPropertyOfFileName("renamed.mp3");
         a.record.SetPropertyOfVersion(TTagVersion.V_2_3);
+        // b.mp3 is taken, so c keeps its own name.
+        fm.tagMgr.tags[2].record.SetPropertyOfFileName("b.mp3");
         fm.RedrawListViewMain();
         Assert.Equal("+", List(fm).Items[0].Text);
 
@@ -47,6 +50,10 @@ public class WorkerTests : TestBase
         Assert.Equal(TTagVersion.V_2_3, t.record.version);
         Assert.Equal(audio, AudioOf(t));
         Assert.Equal(Mp3.Concat(audio, Mp3.V1("Keep", "Artist", "Album", "1999", "", 2, 17)), File.ReadAllBytes(PathOf("b.mp3")));
+        Assert.Equal(new[] { "b.mp3", "c.mp3", "renamed.mp3" }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(n => n).ToArray());
+        Assert.Equal(PathOf("c.mp3"), fm.tagMgr.tags[2].filePath);
+        Assert.Equal("Third", Load(PathOf("c.mp3")).record.GetTitle());
+        Assert.Equal(audio, AudioOf(fm.tagMgr.tags[2]));
     }
 
     [Fact]
@@ -64,6 +71,7 @@ public class WorkerTests : TestBase
         Assert.False(fm.tagMgr.IsWorking());
         Assert.Equal(new[] { PathOf("big.mp3") }, Directory.GetFiles(dir));
         Assert.Equal(original, File.ReadAllBytes(PathOf("big.mp3")));
+        Assert.Equal(Mp3.Audio(3000000), AudioOf(fm.tagMgr.tags[0]));
         Application.DoEvents();
         Assert.Equal("+", List(fm).Items[0].Text);
     }
@@ -99,5 +107,16 @@ public class WorkerTests : TestBase
         Click(fm, "redoPluginToolStripMenuItem");
         WaitFor(() => !fm.WorkingCallback() && List(fm).Items[0].SubItems[3].Text == "SONG A");
         Assert.Equal("SONG A", fm.tagMgr.tags[0].record.GetTitle());
+
+        // A plugin that quits without reading breaks the pipe; the run ends and the tag is kept.
+        File.WriteAllText(Path.Combine(exeDir, "Plugin", "Quit.sh"), "#!/bin/sh\nexit 0\n");
+        System.Diagnostics.Process.Start("chmod", "+x \"" + Path.Combine(exeDir, "Plugin", "Quit.sh") + "\"").WaitForExit();
+        fm = OpenWindow(PathOf("b.mp3"));
+        fm.tagMgr.tags[0].record.SetPropertyOfTitle(new string('t', 200000));
+        pluginMenu = Get<ToolStripMenuItem>(fm, "pluginToolStripMenuItem");
+        pluginMenu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Quit").PerformClick();
+        WaitFor(() => !fm.WorkingCallback());
+        Assert.False(fm.WorkingCallback());
+        Assert.Equal(200000, fm.tagMgr.tags[0].record.GetTitle().Length);
     }
 }
