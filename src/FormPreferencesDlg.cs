@@ -62,12 +62,15 @@ namespace ID3TagEditLite
 
         /// <summary>
         /// Reads cpList.Keys at SelectedIndex, so this depends on the combo box order matching the
-        /// sorted list.
+        /// sorted list. With nothing selected the saved code page is kept.
         /// </summary>
         private void btnOK_Click(object sender, EventArgs e)
         {
             // コードページは変更後に保存する
-            Program.thePref.ansiCodePage = cpList.Keys[cbxCodePage.SelectedIndex];
+            if (cbxCodePage.SelectedIndex >= 0)
+            {
+                Program.thePref.ansiCodePage = cpList.Keys[cbxCodePage.SelectedIndex];
+            }
 
             // Nothingを全体に適応
             Program.thePref.nothingIsAll = chkNothingIsAll.Checked;

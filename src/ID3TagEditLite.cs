@@ -106,8 +106,8 @@ namespace ID3TagEditLite
 				if(ss[1] == null) continue;
 				if(ss[1].Length <= 0) continue;
 				
-				// A number already in the list makes SortedList.Add throw ArgumentException.
-				genres.Add(number, new TGenreItem(number, ss[1]));
+				// A number already in the list takes the later name.
+				genres[number] = new TGenreItem(number, ss[1]);
 			}
 
 			// 各オブジェクトをクローズ

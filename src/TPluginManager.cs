@@ -109,8 +109,9 @@ namespace ID3TagEditLite
                 }
                 foreach (TPluginInfo item in infoItems)
                 {
-                    // Add throws when an extension appears twice, across lines or within one line.
-                    this.pluginInfos.Add(item.m_ext, item);
+                    // An extension that appears twice, across lines or within one line, takes the
+                    // later entry.
+                    this.pluginInfos[item.m_ext] = item;
                 }
             }
             reader.Close();

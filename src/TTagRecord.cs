@@ -118,6 +118,7 @@ namespace ID3TagEditLite
             }
             catch
             {
+                if (fs != null) fs.Close();
                 return false;
             }
 

@@ -234,9 +234,8 @@ namespace ID3TagEditLite
             openFileDialog.DefaultExt = "mp3";
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
-                // InitialDirectory is stored back as the last load directory; the dialog's chosen
-                // folder is not read from FileNames.
-                Program.thePref.loadDir = openFileDialog.InitialDirectory;
+                // The folder of the chosen files becomes the last load directory.
+                Program.thePref.loadDir = Path.GetDirectoryName(openFileDialog.FileName);
                 return openFileDialog.FileNames;
             }
             return null;
@@ -866,7 +865,7 @@ namespace ID3TagEditLite
             if (res == DialogResult.OK)
             {
                 Program.thePref.exportIndex = exportFileDialog.FilterIndex;
-                Program.thePref.exportDir = exportFileDialog.InitialDirectory;
+                Program.thePref.exportDir = Path.GetDirectoryName(exportFileDialog.FileName);
                 string ext = Path.GetExtension(exportFileDialog.FileName).ToLower();
                 tagMgr.Export(exportFileDialog.FileName, ext);
             }
@@ -886,7 +885,7 @@ namespace ID3TagEditLite
             if (importFileDialog.ShowDialog() == DialogResult.OK)
             {
                 Program.thePref.importIndex = importFileDialog.FilterIndex;
-                Program.thePref.importDir = importFileDialog.InitialDirectory;
+                Program.thePref.importDir = Path.GetDirectoryName(importFileDialog.FileName);
                 Import(importFileDialog.FileName);
             }
             FixMenu();

@@ -20,12 +20,18 @@ public class CsvTests
         tag.record = new TTagRecord();
         tag.record.artist.str = "old";
         mgr.Import(path, ".csv");
-        File.Delete(path);
 
         Assert.Equal("Hello, \"World\"", tag.record.GetTitle());
         Assert.Equal("", tag.record.GetArtist());
         Assert.Equal(3, tag.record.track);
         Assert.Equal("a.mp3", tag.record.fileName);
+
+        // Text after a closing quote stays in that field, and the next comma ends it.
+        File.WriteAllText(path, "4,\"b\" side.mp3,Next\n");
+        mgr.Import(path, ".csv");
+        File.Delete(path);
+        Assert.Equal("b side.mp3", tag.record.fileName);
+        Assert.Equal("Next", tag.record.GetTitle());
     }
 
     [Fact]

@@ -178,6 +178,17 @@ public class WindowTests : TestBase
             fm.AddMP3Files(new[] { Song("b", "Beta", 2) });
             Assert.Equal(new byte[] { 1 }, fm.tagMgr.tags[1].record.picture.pictureData);
             Assert.Equal("+", List(fm).Items[1].Text);
+
+            // A saved code page that the list lacks selects nothing, and OK keeps it.
+            Program.thePref.ansiCodePage = 65001;
+            WhenOpen<FormPreferencesDlg>(dlg =>
+            {
+                Get<CheckBox>(dlg, "chkAutoAppendCoverImage").Checked = false;
+                Get<Button>(dlg, "btnOK").PerformClick();
+            });
+            Click(fm, "preferencesToolStripMenuItem");
+            Assert.Equal(65001, Program.thePref.ansiCodePage);
+            Assert.False(Program.thePref.autoAppendCoverImage);
         }
         finally
         {
@@ -233,6 +244,7 @@ public class WindowTests : TestBase
     [Fact]
     public void GenreTableIsReadFromBesideTheExe()
     {
+        Program.theGenre.Setup(); // read a second time, as the static setup already did
         string name = "";
         int number = -1;
         Assert.True(Program.theGenre.GetGenreNameByGenreNumber(ref name, 17));

@@ -620,10 +620,9 @@ namespace Torvitra.IO.Csv
 
                         case CsvToken.TOKEN_CHARACTER:
                             stbValue.Append(token.Value); // 文字列をappend
-                            // Plain text right after a closing quote is appended and parsing
-                            // returns to the quoted state. A following delimiter or newline is
-                            // then taken as part of the value until another quote appears.
-                            state = READ_STATE_ENQUOTE_VALUE;
+                            // Plain text right after a closing quote is appended and the field
+                            // goes on unquoted, so the next delimiter or newline ends it.
+                            state = READ_STATE_VALUE;
                             break;
                     }
                     // ------------------
