@@ -16,17 +16,12 @@ namespace ID3TagEditLite
         public TTagVersion m_version = TTagVersion.V_2_2;
         private int m_frameIDSize = 3;
         private int m_dataSizeSize = 3;
+        private int m_dataSizeBits = 8;
 
         public TID3V2Frame(TTagVersion value)
             {
+            // SetVersion also gives the zeroed flags. Under V_2_2 the array is empty.
             SetVersion(value);
-
-            // Flags start zeroed. Under V_2_2 the array is empty.
-            flags = new byte[m_flagsSize];
-            for (int xor = 0; xor < m_flagsSize; xor++)
-                {
-                flags[xor] = 0;
-                }
             }
 
         public TID3V2Frame Clone()
@@ -45,8 +40,10 @@ namespace ID3TagEditLite
             m_version = value;
             // Header widths depend on the version. V_2_2 uses a 3-byte id, a 3-byte size and no
             // flags (6 bytes). Later versions use 4 + 4 + 2 flag bytes (10 bytes), zeroed here.
+            // Only V_2_4 stores the frame size synchsafe, 7 bits a byte.
             if(m_version == TTagVersion.V_2_2) { m_frameIDSize = 3; m_dataSizeSize = 3; m_flagsSize = 0; }
             else { m_frameIDSize = 4; m_dataSizeSize = 4; m_flagsSize = 2; }
+            m_dataSizeBits = (m_version == TTagVersion.V_2_4) ? 7 : 8;
             flags = new byte[m_flagsSize];
             }
         public TTagString GetAsTagString()
@@ -177,9 +174,9 @@ namespace ID3TagEditLite
             bw.Write(idBytes);
 
             // Write emits body as it is, so bodyBytes must equal body.Length or the stored size
-            // will not match the bytes that follow. The size field is m_dataSizeSize bytes wide,
-            // synchsafe (7 bits a byte) under V_2_4.
-            bw.Write( SynchsafeInt.make(bodyBytes, m_dataSizeSize, (m_version == TTagVersion.V_2_4) ? 7 : 8) );
+            // will not match the bytes that follow. The size field is m_dataSizeSize bytes of
+            // m_dataSizeBits bits.
+            bw.Write( SynchsafeInt.make(bodyBytes, m_dataSizeSize, m_dataSizeBits) );
             if(m_flagsSize > 0)
                 bw.Write(flags);
                 
@@ -360,7 +357,7 @@ namespace ID3TagEditLite
             // so no frame is parsed. Only the id width is reported as consumed.
             if (idb.Length == 0 || idb[0] == 0) return m_frameIDSize; // signal we are out of frames id = 0
             frameId = aEnc.GetString(idb);
-            bodyBytes = SynchsafeInt.parse(br.ReadBytes(m_dataSizeSize), (m_version == TTagVersion.V_2_4) ? 7 : 8);
+            bodyBytes = SynchsafeInt.parse(br.ReadBytes(m_dataSizeSize), m_dataSizeBits);
             if (m_flagsSize > 0)
                 flags = br.ReadBytes(m_flagsSize);
             // A negative parsed size is treated as an empty body.
