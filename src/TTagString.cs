@@ -119,13 +119,17 @@ namespace ID3TagEditLite
 				this.original = e.GetBytes(str);
 				this.encoding = TTagEncoding.ANSI;
 			}
-			// Truncation is by bytes and can split a multibyte or UTF-16 character, e.g. limit 30
-			// on 32 bytes keeps 30.
+			// Truncation drops whole characters until the bytes fit, so that no double-byte or
+			// UTF-16 character is cut in half.
 			if (limit > 0 && original.Length > limit)
 			{
-				byte[] newData = new byte[limit];
-				Array.Copy(original, 0, newData, 0, limit);
-				original = newData;
+				TTagString part = new TTagString { original = original };
+				for (int n = Math.Min(str.Length, limit); part.original.Length > limit; n--)
+				{
+					part.str = str.Substring(0, n);
+					part.EncodeString(code, -1);
+				}
+				original = part.original;
 			}
 		}
 
