@@ -238,9 +238,9 @@ namespace ID3TagEditLite
         private void cbxSaveEnc_SelectedIndexChanged(object sender, EventArgs e)
         {
             // auto case for "id3v1 / utf8"
-            if ((this.cbxSaveEnc.SelectedIndex == 1) && (this.cbxVersion.SelectedIndex < 2))
+            if ((this.cbxSaveEnc.SelectedIndex == (int)TTagEncoding.UTF16) && (this.cbxVersion.SelectedIndex < (int)TTagVersion.V_2_2))
             {
-                this.cbxVersion.SelectedIndex = 2;
+                this.cbxVersion.SelectedIndex = (int)TTagVersion.V_2_2;
             }
             this.lastModControlName = cbxSaveEnc.Name;
         }
@@ -248,9 +248,9 @@ namespace ID3TagEditLite
         private void cbxVersion_SelectedIndexChanged(object sender, EventArgs e)
         {
             // auto case for "id3v1 / utf8"
-            if (this.cbxVersion.SelectedIndex < 2)
+            if (this.cbxVersion.SelectedIndex < (int)TTagVersion.V_2_2)
             {
-                this.cbxSaveEnc.SelectedIndex = 0;
+                this.cbxSaveEnc.SelectedIndex = (int)TTagEncoding.ANSI;
             }
             this.lastModControlName = cbxVersion.Name;
         }

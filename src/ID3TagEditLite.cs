@@ -483,7 +483,7 @@ namespace ID3TagEditLite
 			// ID3V2.4の場合、フッタがあったら +=10
 			if (this.major == 4 && (this.flags & TAG_V2_HEAD_FLAG_FOOTER) != 0)
 			{
-				this.size += 10;
+				this.size += FOOT_SIZE;
 			}
 
 			return true;

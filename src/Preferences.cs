@@ -17,9 +17,9 @@ namespace ID3TagEditLite
         /// Written back into version after every successful load, so a file from any older layout
         /// is saved under this number next time.
         /// </summary>
-        const int CURRENT_PREF_VERSION = 256;  // 256
+        const int CURRENT_PREF_VERSION = 256;
 
-        public int version = 256;
+        public int version = CURRENT_PREF_VERSION;
         /// <summary>
         /// Defaults to the current culture's ANSI code page; plugins whose encoding is listed as
         /// as-is exchange text in this code page.

@@ -92,7 +92,7 @@ namespace ID3TagEditLite
 		private bool LoadV1Tag()
 		{
 			FileInfo fi = new FileInfo(filePath);
-			if (fi.Length < 128)
+			if (fi.Length < TID3V1Tag.TAG_SIZE)
 			{
 				return false;
 			}
@@ -112,7 +112,7 @@ namespace ID3TagEditLite
 			TID3V1Tag t = new TID3V1Tag();
 
 			// A v1 tag is always the last 128 bytes of the file.
-			br.BaseStream.Seek(fi.Length - 128, SeekOrigin.Begin);
+			br.BaseStream.Seek(fi.Length - TID3V1Tag.TAG_SIZE, SeekOrigin.Begin);
 			if (t.Read(br) == false)
 			{
 				br.Close();
@@ -135,7 +135,7 @@ namespace ID3TagEditLite
 			record.genre = t.genre;
 			// Only reached when t.Read accepted the trailer, so files without a v1 tag keep their
 			// full length as audio.
-			soundSize = fi.Length - 128;
+			soundSize = fi.Length - TID3V1Tag.TAG_SIZE;
 
 			record.loadEnc = TTagEncoding.ANSI;
 			record.saveEnc = record.loadEnc;
@@ -150,7 +150,7 @@ namespace ID3TagEditLite
 		private bool LoadV2Tag()
 		{
 			FileInfo fi = new FileInfo(filePath);
-			if (fi.Length < 10)
+			if (fi.Length < TID3V2Head.HEAD_SIZE)
 			{
 				return false;
 			}
@@ -174,7 +174,7 @@ namespace ID3TagEditLite
 			{
 				// Rejects a size that can't fit after the 10-byte header, e.g. a 1000-byte file
 				// allows at most 990.
-				if (head.size < 0 || head.size > fi.Length - 10)
+				if (head.size < 0 || head.size > fi.Length - TID3V2Head.HEAD_SIZE)
 				{
 					br.Close();
 					fsr.Close();
@@ -183,7 +183,7 @@ namespace ID3TagEditLite
 
 				// The audio begins right after the 10-byte header plus the tag body, e.g. size
 				// 2038 gives offset 2048.
-				soundStartPos = 10 + head.size;
+				soundStartPos = TID3V2Head.HEAD_SIZE + head.size;
 				soundSize -= soundStartPos;
 
 				// The header's major version byte maps directly onto the enum values 2 to 4.
