@@ -561,7 +561,7 @@ namespace ID3TagEditLite
         private DialogResult StopSaveConfirm()
         {
             return MessageBox.Show(this,
-                "" + "Do You Stop Save? \"" + titleBaseName + "\"",
+                "Do You Stop Save? \"" + titleBaseName + "\"",
                 "Confirm",
                 MessageBoxButtons.YesNo,
                 MessageBoxIcon.Question,
@@ -570,7 +570,7 @@ namespace ID3TagEditLite
         private DialogResult SaveConfirm()
         {
             return MessageBox.Show(this,
-                "" + "Do You Save? \"" + titleBaseName + "\"",
+                "Do You Save? \"" + titleBaseName + "\"",
                 "Confirm",
                 MessageBoxButtons.YesNoCancel,
                 MessageBoxIcon.Question,

@@ -92,14 +92,12 @@ namespace ID3TagEditLite
         }
         static string GetSettingDirPath()
         {
-            string dirPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "IXRAVIK");
-            return dirPath;
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "IXRAVIK");
         }
 
         static string GetSettingFilePath()
         {
-            string filePath = Path.Combine(Preferences.GetSettingDirPath(), "ID3TagEditLite_1_0.pref");
-            return filePath;
+            return Path.Combine(Preferences.GetSettingDirPath(), "ID3TagEditLite_1_0.pref");
         }
 
         /// <summary>

@@ -263,7 +263,7 @@ namespace ID3TagEditLite
 						// プログレス
 						processed += tag.soundSize;
 						// For example, 3 MB processed out of 12 MB gives 25.
-						prevPercent = (int)((long)(100 * processed) / totalSize);
+						prevPercent = (int)(100 * processed / totalSize);
 						Progress(prevPercent);
 					}
 				}
@@ -295,7 +295,7 @@ namespace ID3TagEditLite
 							bw.Write((byte)bsr.ReadByte());
 							processed++;
 
-							int percent = (int)((long)(100 * processed) / totalSize);
+							int percent = (int)(100 * processed / totalSize);
 							if (percent != prevPercent)
 							{
 								prevPercent = percent;

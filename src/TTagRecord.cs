@@ -46,7 +46,6 @@ namespace ID3TagEditLite
             to.imageFormat = (string)this.imageFormat.Clone();
             to.pictureType = this.pictureType;
             to.description = this.description.Clone();
-            to.imageFormat = (string)this.imageFormat.Clone();
             to.pictureData = this.pictureData;
             return to;
         }
@@ -387,15 +386,13 @@ namespace ID3TagEditLite
         // エンコード名配列取得
         public static string[] GetEncodingNames()
         {
-            string[] names = new string[] { GetEncodingString(TTagEncoding.ANSI), GetEncodingString(TTagEncoding.UTF16) };
-            return names;
+            return new string[] { GetEncodingString(TTagEncoding.ANSI), GetEncodingString(TTagEncoding.UTF16) };
         }
 
         // バージョン文字列配列取得
         public static string[] GetVersionNames()
         {
-            string[] names = new string[] { "v1.0", "v1.1", "v2.2", "v2.3", "v2.4" };
-            return names;
+            return new string[] { "v1.0", "v1.1", "v2.2", "v2.3", "v2.4" };
         }
 
         /// <summary>
@@ -439,8 +436,7 @@ namespace ID3TagEditLite
 
         public void SetPropertyOfYear(string value)
         {
-            string temp_value = CorrectYear(value);
-            SetStringProperty(ref year, temp_value);
+            SetStringProperty(ref year, CorrectYear(value));
         }
 
         public void SetPropertyOfFileName(string value)
@@ -628,8 +624,7 @@ namespace ID3TagEditLite
             // MemoryStream.ToArray still works after Close.
             writer.Close();
             stream.Close();
-            byte[] tempB = stream.ToArray();
-            return enc.GetString(tempB);
+            return enc.GetString(stream.ToArray());
         }
 
         // CSVラインの設定

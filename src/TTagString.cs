@@ -136,8 +136,7 @@ namespace ID3TagEditLite
 		// 文字エンコードを返す。現状は常にANSIを返す
 		public TTagEncoding CheckString()
 		{
-			TTagEncoding b = TTagEncoding.ANSI;
-			return b;
+			return TTagEncoding.ANSI;
 		}
 
 	}
