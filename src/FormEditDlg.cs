@@ -199,10 +199,10 @@ namespace ID3TagEditLite
                 // Text that is not a number, or is negative, leaves the combo selection as it was.
                 if(b && (0 <= number))
                 {
-                    TGenreItem item2 = Program.theGenre.GetGenreItemByGenreNumber(number);
-                    if (item2 != null)
+                    TGenreItem item = Program.theGenre.GetGenreItemByGenreNumber(number);
+                    if (item != null)
                     {
-                        this.cbxGenre.SelectedIndex = Program.theGenre.genres.Values.IndexOf(item2);
+                        this.cbxGenre.SelectedIndex = Program.theGenre.genres.Values.IndexOf(item);
                     }
                 }
             }

@@ -189,7 +189,7 @@ namespace ID3TagEditLite
         /// </summary>
         private void OnLoadAnyFiles(string[] files)
         {
-            var prefs = new List<string>();
+            var paths = new List<string>();
 
             foreach (var path in files)
             {
@@ -197,7 +197,7 @@ namespace ID3TagEditLite
                 {
                     if (Directory.Exists(path))
                     {
-                        prefs.Add(path);
+                        paths.Add(path);
                     }
                 }
                 else
@@ -206,7 +206,7 @@ namespace ID3TagEditLite
                     string ext = Path.GetExtension(path).ToLower();
                     if (ext.Equals(".mp3"))
                     {
-                        prefs.Add(path);
+                        paths.Add(path);
                     }
                     else if (ext.Equals(".tsv") || ext.Equals(".csv"))
                     {
@@ -215,9 +215,9 @@ namespace ID3TagEditLite
                     }
                 }
             }
-            if(prefs.Count > 0)
+            if(paths.Count > 0)
             {
-                AddMP3Files(prefs.ToArray());
+                AddMP3Files(paths.ToArray());
             }
             FixMenu();
         }
@@ -801,21 +801,21 @@ namespace ID3TagEditLite
                 // tagMgr.tags[-1].
                 n = tagMgr.tags.IndexOf(tags[0]);
             }
-            List<TTagItem> list2 = new List<TTagItem>();
+            List<TTagItem> targets = new List<TTagItem>();
             for (int i = 0; (i < lines.Length) && (n < tagMgr.tags.Count); i++, n++)
             {
-                list2.Add(tagMgr.tags[n]);
+                targets.Add(tagMgr.tags[n]);
             }
-            if (list2.Count == 0)
+            if (targets.Count == 0)
             {
                 return;
             }
-            SetUndo(list2);
-            for (int j = 0; j < list2.Count; j++)
+            SetUndo(targets);
+            for (int j = 0; j < targets.Count; j++)
             {
-                list2[j].record.SetCSVLine(lines[j]);
+                targets[j].record.SetCSVLine(lines[j]);
             }
-            RedrawListViewMain(list2);
+            RedrawListViewMain(targets);
         }
 
         private void selectAllToolStripMenuItem_Click(object sender, EventArgs e)

@@ -81,19 +81,19 @@ namespace ID3TagEditLite
             int wCharLength = (body[0] == 0) ? 1 : 2;
 
             // find end of description ('0' or '00')
-            bool encoded = false;
+            bool terminated = false;
             int onIndex = 0;
             // The scan steps by the character width and never passes the end of the body. With no
             // terminator, the description takes the rest and the text is empty.
-            while (encoded == false && 4 + onIndex + wCharLength <= body.Length)
+            while (terminated == false && 4 + onIndex + wCharLength <= body.Length)
                 {
                 int maybeNull = 4 + onIndex;
                 if(wCharLength==2)
                     {
-                    if (body[maybeNull] == 0 && body[maybeNull + 1] == 0) encoded = true;
+                    if (body[maybeNull] == 0 && body[maybeNull + 1] == 0) terminated = true;
                     }
-                else if (body[maybeNull] == 0) { encoded = true; }
-                if (!encoded) onIndex += wCharLength;
+                else if (body[maybeNull] == 0) { terminated = true; }
+                if (!terminated) onIndex += wCharLength;
                 }
             fc.description.Set(body, 4, onIndex, (TTagEncoding)body[0]);
             // Math.Min keeps the text start inside the body when the terminator is missing or
@@ -140,17 +140,17 @@ namespace ID3TagEditLite
             int wCharLength = (body[0] == 0) ? 1 : 2;
 
             // find end of description ('0' or '00')
-            bool encoded = false;
+            bool terminated = false;
             int onIndex = 0;
-            while (encoded == false && 2 + imageFormatSize + onIndex + wCharLength <= body.Length)
+            while (terminated == false && 2 + imageFormatSize + onIndex + wCharLength <= body.Length)
                 {
                 int maybeNull = 2 + imageFormatSize + onIndex;
                 if (wCharLength == 2)
                     {
-                    if (body[maybeNull] == 0 && body[maybeNull + 1] == 0) encoded = true;
+                    if (body[maybeNull] == 0 && body[maybeNull + 1] == 0) terminated = true;
                     }
-                else if (body[maybeNull] == 0) { encoded = true; }
-                if (!encoded) onIndex += wCharLength;
+                else if (body[maybeNull] == 0) { terminated = true; }
+                if (!terminated) onIndex += wCharLength;
                 }
             TTagString ts = new TTagString();
             ts.Set(body, 2 + imageFormatSize, onIndex, (TTagEncoding)body[0]);
@@ -300,42 +300,42 @@ namespace ID3TagEditLite
 
             body = new byte[bodyBytes];
 
-            int xor = 0;
-            body[xor] = (byte)tp.description.encoding;
-            xor++;
+            int offset = 0;
+            body[offset] = (byte)tp.description.encoding;
+            offset++;
 
 
             System.Text.ASCIIEncoding aEnc = new System.Text.ASCIIEncoding();
             byte[] fmtBytes = aEnc.GetBytes(fmt);
 
-            Array.Copy(fmtBytes, 0, body, xor, fmtBytes.Length); xor += fmtBytes.Length;
+            Array.Copy(fmtBytes, 0, body, offset, fmtBytes.Length); offset += fmtBytes.Length;
             // Only later versions terminate the format string. The V_2_2 field is fixed-width.
             if (version > TTagVersion.V_2_2)
                 {
-                body[xor] = 0;
-                xor++;
+                body[offset] = 0;
+                offset++;
                 }
 
-            body[xor] = tp.pictureType;
-            xor++;
+            body[offset] = tp.pictureType;
+            offset++;
 
 
-            Array.Copy(tp.description.original, 0, body, xor, tp.description.original.Length);
-            xor += tp.description.original.Length;
+            Array.Copy(tp.description.original, 0, body, offset, tp.description.original.Length);
+            offset += tp.description.original.Length;
 
             if (tp.description.encoding < TTagEncoding.UTF16)
                 {
-                body[xor] = 0;
-                xor++;
+                body[offset] = 0;
+                offset++;
                 }
             else
                 {
-                body[xor] = 0;
-                body[xor + 1] = 0;
-                xor += 2;
+                body[offset] = 0;
+                body[offset + 1] = 0;
+                offset += 2;
                 }
 
-            Array.Copy(tp.pictureData, 0, body, xor, tp.pictureData.Length);
+            Array.Copy(tp.pictureData, 0, body, offset, tp.pictureData.Length);
 
 
             return true;

@@ -87,10 +87,10 @@ namespace ID3TagEditLite
                 path = stdout.ReadLine();
                 foreach (SetTagStringHandler function in set)
                 {
-                    string str2 = stdout.ReadLine();
+                    string line = stdout.ReadLine();
                     // Short output leaves the remaining fields unchanged.
-                    if (str2 == null) break;
-                    function.Invoke(str2);
+                    if (line == null) break;
+                    function.Invoke(line);
                 }
 
                 stdout.Close();

@@ -76,9 +76,9 @@ namespace ID3TagEditLite
                 string line = reader.ReadLine();
                 if (line == null) break;
                 if (line.Length == 0) continue;
-                string[] lines = line.Split(delim);
-                if (lines.Length == 0) continue;
-                string[] exts = lines[0].Split(delim2, StringSplitOptions.RemoveEmptyEntries);
+                string[] columns = line.Split(delim);
+                if (columns.Length == 0) continue;
+                string[] exts = columns[0].Split(delim2, StringSplitOptions.RemoveEmptyEntries);
                 List<TPluginInfo> infoItems = new List<TPluginInfo>();
                 foreach (string ext in exts)
                 {
@@ -86,25 +86,25 @@ namespace ID3TagEditLite
                     item.m_ext = ext;
                     infoItems.Add(item);
                 }
-                if (lines.Length > 1)
+                if (columns.Length > 1)
                 {
                     foreach (TPluginInfo item in infoItems)
                     {
-                        item.m_exe = lines[1];
+                        item.m_exe = columns[1];
                     }
                 }
-                if (lines.Length > 2)
+                if (columns.Length > 2)
                 {
                     foreach (TPluginInfo item in infoItems)
                     {
-                        item.m_param = lines[2];
+                        item.m_param = columns[2];
                     }
                 }
-                if (lines.Length > 3)
+                if (columns.Length > 3)
                 {
                     foreach (TPluginInfo item in infoItems)
                     {
-                        item.m_encoding = lines[3];
+                        item.m_encoding = columns[3];
                     }
                 }
                 foreach (TPluginInfo item in infoItems)
