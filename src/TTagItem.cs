@@ -211,7 +211,14 @@ namespace ID3TagEditLite
 					br.ReadBytes(extendedHeaderSize);
 				}
 
-				b = LoadV2TagSub(br, head.size);
+				// The frames end where the tag ends, less a v2.4 footer, which TID3V2Head.Read
+				// counts in head.size.
+				int framesSize = TID3V2Head.HEAD_SIZE + head.size - (int)fsr.Position;
+				if (record.version == TTagVersion.V_2_4 && (head.flags & TID3V2Head.TAG_V2_HEAD_FLAG_FOOTER) != 0)
+				{
+					framesSize -= TID3V2Head.FOOT_SIZE;
+				}
+				b = LoadV2TagSub(br, framesSize);
 			}
 
 			br.Close();
@@ -262,7 +269,7 @@ namespace ID3TagEditLite
 		/// </summary>
 		private bool LoadV2TagSub(BinaryReader br, int tagSize)
 		{
-			// tagSize excludes the 10-byte header, so only the frame bytes are counted.
+			// tagSize holds only the frames and their padding, so only the frame bytes are counted.
 			int readSize = 0;
 
 			while (readSize < tagSize)

@@ -16,21 +16,29 @@ public class TagFileTests : TestBase
     }
 
     [Theory]
-    [InlineData(2)]
-    [InlineData(3)]
-    [InlineData(4)]
-    public void V2TagSavedTwiceKeepsTheAudioAndEveryField(int major)
+    [InlineData(2, false)]
+    [InlineData(3, false)]
+    [InlineData(4, false)]
+    [InlineData(4, true)]
+    public void V2TagSavedTwiceKeepsTheAudioAndEveryField(int major, bool footer)
     {
         byte[] audio = Mp3.Audio(1000);
         string album = new string('a', 200);
-        Mp3.Write(PathOf("a.mp3"), Mp3.V2(major, 30,
+        byte[] tag = Mp3.V2(major, footer ? 0 : 30,
             Mp3.Text(major, Id(major, "TT2", "TIT2"), "Title"),
             Mp3.Text(major, Id(major, "TP1", "TPE1"), "Artist"),
             Mp3.Text(major, Id(major, "TAL", "TALB"), album),
             Mp3.Text(major, Id(major, "TYE", "TYER"), "1999"),
             Mp3.Text(major, Id(major, "TCO", "TCON"), "(9)"),
             Mp3.Text(major, Id(major, "TRK", "TRCK"), "3/12"),
-            Mp3.Frame(major, Id(major, "COM", "COMM"), Mp3.Concat(new byte[] { 0 }, Mp3.Latin1.GetBytes("eng\0note")))), audio);
+            Mp3.Frame(major, Id(major, "COM", "COMM"), Mp3.Concat(new byte[] { 0 }, Mp3.Latin1.GetBytes("eng\0note"))));
+        if (footer)
+        {
+            // The footer repeats the header after the frames, starting "3DI".
+            tag[5] = TID3V2Head.TAG_V2_HEAD_FLAG_FOOTER;
+            tag = Mp3.Concat(tag, Mp3.Latin1.GetBytes("3DI"), tag.Skip(3).Take(7).ToArray());
+        }
+        Mp3.Write(PathOf("a.mp3"), tag, audio);
 
         for (int round = 1; round <= 2; round++)
         {
@@ -45,6 +53,7 @@ public class TagFileTests : TestBase
         Assert.Equal((TTagVersion)major, r.record.version);
         Assert.Equal(new[] { "3", "a.mp3", "Title 2", album, "Artist", "1999", "note", "(9)" }, r.record.getTagStringCallbackHandlerTable.Select(f => f()).ToArray());
         Assert.Equal(12, r.record.trackMax);
+        Assert.Empty(r.record.other);
         Assert.Equal(Mp3.Latin1.GetBytes("ID3"), File.ReadAllBytes(PathOf("a.mp3")).Take(3).ToArray());
     }
 
