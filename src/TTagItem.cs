@@ -201,6 +201,11 @@ namespace ID3TagEditLite
 				if (record.version > TTagVersion.V_2_2 && (head.flags & FLAGS_EXTENDED_HEADER) != 0)
 				{
 					int extendedHeaderSize = SynchsafeInt.parse(br.ReadBytes(4));
+					// A v2.4 size counts the 4 size bytes just read; a v2.3 size leaves them out.
+					if (record.version == TTagVersion.V_2_4)
+					{
+						extendedHeaderSize -= 4;
+					}
 					if (extendedHeaderSize < 0 || extendedHeaderSize > head.size)
 					{
 						br.Close();

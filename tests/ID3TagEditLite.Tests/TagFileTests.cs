@@ -16,15 +16,19 @@ public class TagFileTests : TestBase
     }
 
     [Theory]
-    [InlineData(2, false)]
-    [InlineData(3, false)]
-    [InlineData(4, false)]
-    [InlineData(4, true)]
-    public void V2TagSavedTwiceKeepsTheAudioAndEveryField(int major, bool footer)
+    [InlineData(2, 0)]
+    [InlineData(3, 0)]
+    [InlineData(4, 0)]
+    [InlineData(4, TID3V2Head.TAG_V2_HEAD_FLAG_FOOTER)]
+    [InlineData(4, 0x40)]
+    public void V2TagSavedTwiceKeepsTheAudioAndEveryField(int major, int flags)
     {
         byte[] audio = Mp3.Audio(1000);
         string album = new string('a', 200);
-        byte[] tag = Mp3.V2(major, footer ? 0 : 30,
+        bool footer = flags == TID3V2Head.TAG_V2_HEAD_FLAG_FOOTER;
+        // A v2.4 extended header of 6 bytes, its size counting its own 4 size bytes.
+        byte[] extended = flags == 0x40 ? new byte[] { 0, 0, 0, 6, 1, 0 } : new byte[0];
+        byte[] tag = Mp3.V2(major, footer ? 0 : 30, extended,
             Mp3.Text(major, Id(major, "TT2", "TIT2"), "Title"),
             Mp3.Text(major, Id(major, "TP1", "TPE1"), "Artist"),
             Mp3.Text(major, Id(major, "TAL", "TALB"), album),
@@ -32,10 +36,10 @@ public class TagFileTests : TestBase
             Mp3.Text(major, Id(major, "TCO", "TCON"), "(9)"),
             Mp3.Text(major, Id(major, "TRK", "TRCK"), "3/12"),
             Mp3.Frame(major, Id(major, "COM", "COMM"), Mp3.Concat(new byte[] { 0 }, Mp3.Latin1.GetBytes("eng\0note"))));
+        tag[5] = (byte)flags;
         if (footer)
         {
             // The footer repeats the header after the frames, starting "3DI".
-            tag[5] = TID3V2Head.TAG_V2_HEAD_FLAG_FOOTER;
             tag = Mp3.Concat(tag, Mp3.Latin1.GetBytes("3DI"), tag.Skip(3).Take(7).ToArray());
         }
         Mp3.Write(PathOf("a.mp3"), tag, audio);
